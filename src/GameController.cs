@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using UnityEngine.SceneManagement;
 using System;
-using Photon;
 using UnityEngine.CrashLog;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;

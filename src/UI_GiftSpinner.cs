@@ -87,10 +87,10 @@ public class UI_GiftSpinner : MonoBehaviour
         }
 
         System.DateTime serverTime = Helpers.ConvertFromUnixTimestamp(ServerCheck.TS);
-        // Continues only when the server time lies more than one day and at most four days after
-        // the device's UTC now. Otherwise the spin is hidden, and the first time this happens it
-        // is logged and the ph.es flag is saved.
-        if (System.DateTime.UtcNow.AddDays(1) > serverTime || serverTime.AddDays(-4) > System.DateTime.UtcNow)
+        // Continues only when the device's UTC now is at most one day ahead of the server time and
+        // at most four days behind it. Otherwise the spin is hidden, and the first time this
+        // happens it is logged and the ph.es flag is saved.
+        if (System.DateTime.UtcNow.AddDays(-1) > serverTime || serverTime.AddDays(-4) > System.DateTime.UtcNow)
         {
             GameController.instance.hud.freeSpinButton.SetActive(false);
 

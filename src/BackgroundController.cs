@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BackgroundController : MonoBehaviour
+{
+	public void Reset()
+	{
+		transform.position = Vector3.zero;
+	}
+}

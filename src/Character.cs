@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class Character
+{
+	public int race;
+	public string nickname;
+}

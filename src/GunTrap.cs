@@ -1,0 +1,9 @@
+public class GunTrap : Trap
+{
+	public int ammo;
+
+	public void LoadSaveAmmo(int ammo)
+	{
+		this.ammo = ammo;
+	}
+}

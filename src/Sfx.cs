@@ -1,0 +1,10 @@
+public enum Sfx
+{
+	none,
+	loot,
+	bossEnd,
+	combineSuccess,
+	combineSlot,
+	spinner,
+	spinDone
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TimeController : MonoBehaviour
+{
+	public bool dayTime = true;
+
+	public void Reset()
+	{
+		dayTime = true;
+	}
+}

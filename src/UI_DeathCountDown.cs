@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UI_DeathCountDown : MonoBehaviour
+{
+	public void EndCountDown()
+	{
+		gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UI_Gems : MonoBehaviour
+{
+	public Text inGameGemCount;
+}

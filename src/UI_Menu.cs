@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UI_Menu : MonoBehaviour
+{
+	public string uid;
+	public bool connected;
+	public GameObject friendsListButton;
+	public List<PhotonPlayer> players = new List<PhotonPlayer>();
+	public List<FriendInfo> friends = new List<FriendInfo>();
+
+	public void SetUID(string uid)
+	{
+		this.uid = uid;
+	}
+
+	public void MainMenu()
+	{
+		gameObject.SetActive(true);
+		GameController.instance.hud.gameHud.SetActive(false);
+	}
+
+	public void Connected(bool connected)
+	{
+		this.connected = connected;
+		if (!connected)
+			players.Clear();
+	}
+
+	public void PlayerJoin(PhotonPlayer player)
+	{
+		if (!players.Contains(player))
+			players.Add(player);
+	}
+
+	public void Disconnected(string userId)
+	{
+		players.RemoveAll(p => p.userId == userId);
+	}
+
+	public void HideFriendsListButton()
+	{
+		friendsListButton.SetActive(false);
+	}
+
+	public void ShowFriendsList(List<FriendInfo> list)
+	{
+		friends = list ?? new List<FriendInfo>();
+	}
+
+	public void ClearFriendsList()
+	{
+		friends = new List<FriendInfo>();
+	}
+}

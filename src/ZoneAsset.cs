@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ZoneAsset : ScriptableObject
+{
+	public bool survival;
+	public bool arena;
+}

@@ -20,7 +20,7 @@ static class Program
 		{
 			try
 			{
-				Run(Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray());
+				Run(line.Trim());
 			}
 			catch (Exception e)
 			{
@@ -36,8 +36,9 @@ static class Program
 	}
 
 	// "key Escape", "wait 2.5", "Type.member.Method args" or "Type#N.member..." to print a value.
-	static void Run(string[] words)
+	static void Run(string line)
 	{
+		string[] words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
 		if (words.Length == 0 || words[0].StartsWith("#"))
 			return;
 		if (words[0] == "key")
@@ -67,7 +68,7 @@ static class Program
 			Type t = value == null ? type : value.GetType();
 			if (i == path.Length - 1 && t.GetMethods(Members).Any(x => x.Name == name))
 			{
-				Call(words, t, name, value);
+				Call(line, words, t, name, value);
 				return;
 			}
 			MemberInfo member = t.GetMember(name, Members).FirstOrDefault() ?? throw new ArgumentException("no member " + name);
@@ -75,17 +76,17 @@ static class Program
 			if (m.Groups[2].Success)
 				value = ((IList)value)[int.Parse(m.Groups[2].Value)];
 		}
-		Console.WriteLine(words[0] + " = " + Format(value));
+		Console.WriteLine(line + " = " + Format(value));
 	}
 
-	static void Call(string[] words, Type type, string name, object target)
+	static void Call(string line, string[] words, Type type, string name, object target)
 	{
 		string[] args = words.Skip(1).ToArray();
 		MethodInfo method = type.GetMethods(Members).FirstOrDefault(x => x.Name == name && !x.IsGenericMethodDefinition && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && args.Length <= x.GetParameters().Length) ?? throw new ArgumentException("no " + name + " with " + args.Length + " arguments");
 		object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
 		object result = method.Invoke(target, values);
 		if (method.ReturnType != typeof(void))
-			Console.WriteLine(words[0] + " = " + Format(result));
+			Console.WriteLine(line + " = " + Format(result));
 	}
 
 	static object Parse(string text, Type type)

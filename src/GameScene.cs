@@ -148,18 +148,18 @@ public static class GameScene
 		shop.alpha = Add<Image>("Alpha", shop.transform);
 		shop.mainContainer = Make("Main", shop.transform);
 		Transform main = shop.mainContainer.transform;
-		shop.gemsPanel = Make("Gems", main);
-		shop.list = Make("List", shop.gemsPanel.transform).transform;
-		shop.cardsPanel = Make("Equipment", main);
-		shop.equipItemiapList = Make("List", shop.cardsPanel.transform).transform;
-		shop.itemsPanel = Make("Items", main);
-		shop.itemiapList = Make("List", shop.itemsPanel.transform).transform;
-		shop.helmPanel = Make("Helms", main);
-		shop.helmItemiapList = Make("List", shop.helmPanel.transform).transform;
-		shop.armorPanel = Make("Armor", main);
-		shop.armorItemiapList = Make("List", shop.armorPanel.transform).transform;
-		shop.shieldPanel = Make("Shields", main);
-		shop.shieldItemiapList = Make("List", shop.shieldPanel.transform).transform;
+		GameObject Panel(string name, out Transform list)
+		{
+			GameObject panel = Make(name, main);
+			list = Make("List", panel.transform).transform;
+			return panel;
+		}
+		shop.gemsPanel = Panel("Gems", out shop.list);
+		shop.cardsPanel = Panel("Equipment", out shop.equipItemiapList);
+		shop.itemsPanel = Panel("Items", out shop.itemiapList);
+		shop.helmPanel = Panel("Helms", out shop.helmItemiapList);
+		shop.armorPanel = Panel("Armor", out shop.armorItemiapList);
+		shop.shieldPanel = Panel("Shields", out shop.shieldItemiapList);
 		shop.gemButton = Make("GemsTab", main);
 		shop.cardButton = Make("EquipmentTab", main);
 		shop.itemButton = Make("ItemsTab", main);

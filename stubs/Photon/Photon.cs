@@ -32,15 +32,15 @@ namespace Photon
 	}
 }
 
-public enum PhotonLogLevel { ErrorsOnly, Informational, Full }
+public enum PhotonLogLevel { ErrorsOnly }
 
-public enum CustomAuthenticationType { Custom, None }
+public enum CustomAuthenticationType { Custom }
 
-public enum DisconnectCause { ExceptionOnConnect, DisconnectByServerTimeout, DisconnectByClientTimeout, InvalidAuthentication }
+public enum DisconnectCause { ExceptionOnConnect, DisconnectByServerTimeout }
 
-public enum MatchmakingMode { FillRoom, SerialMatching, RandomMatching }
+public enum MatchmakingMode { RandomMatching }
 
-public enum PhotonTargets { All, Others, MasterClient }
+public enum PhotonTargets { All, MasterClient }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
@@ -70,7 +70,6 @@ public class RoomOptions
 
 public class RoomInfo
 {
-	public string name;
 	public byte maxPlayers;
 	public bool visible;
 	public Hashtable customProperties = new Hashtable();
@@ -82,9 +81,8 @@ public class Room : RoomInfo
 	public List<PhotonPlayer> players = new List<PhotonPlayer>();
 	internal int masterClientId = 1;
 
-	internal Room(string name, RoomOptions options)
+	internal Room(RoomOptions options)
 	{
-		this.name = name ?? Guid.NewGuid().ToString();
 		maxPlayers = options.MaxPlayers;
 		visible = options.IsVisible;
 		SetCustomProperties(options.CustomRoomProperties ?? new Hashtable());
@@ -239,19 +237,19 @@ public static class PhotonNetwork
 
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
 	{
-		return EnterRoom(new Room(roomName, roomOptions), true);
+		return EnterRoom(new Room(roomOptions), true);
 	}
 
 	public static bool JoinRoom(string roomName)
 	{
-		if (offline) return EnterRoom(new Room(roomName, new RoomOptions()), false);
+		if (offline) return EnterRoom(new Room(new RoomOptions()), false);
 		Callback("OnPhotonJoinRoomFailed", new object[] { new object[] { (short)32758, "Game does not exist" } });
 		return true;
 	}
 
 	public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
 	{
-		if (offline) return EnterRoom(new Room(null, new RoomOptions()), false);
+		if (offline) return EnterRoom(new Room(new RoomOptions()), false);
 		Callback("OnPhotonRandomJoinFailed", new object[] { new object[] { (short)32760, "No match found" } });
 		return true;
 	}

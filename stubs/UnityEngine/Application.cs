@@ -9,11 +9,11 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
 
 	public enum SystemLanguage { ChineseSimplified, ChineseTraditional, English, Portuguese, Spanish, Unknown }
 
-	public enum KeyCode { None, Escape, Return, Space }
+	public enum KeyCode { None, Escape }
 
 	public static class Application
 	{

@@ -13,15 +13,13 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public string text { get; private set; } = "";
 
-		public WWW(string url) : this(url, null) { }
-
 		public WWW(string url, WWWForm form) { request = Send(url, form); }
 
 		async Task Send(string url, WWWForm form)
 		{
 			try
 			{
-				HttpResponseMessage response = form == null ? await client.GetAsync(url).ConfigureAwait(false) : await client.PostAsync(url, form.content).ConfigureAwait(false);
+				HttpResponseMessage response = await client.PostAsync(url, form.content).ConfigureAwait(false);
 				text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 				if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}

@@ -9,8 +9,8 @@ public class HostPortal : MonoBehaviour
 	public void CheckHostForPortal()
 	{
 		PhotonPlayer master = PhotonNetwork.masterClient;
-		object hostZone = master == null ? null : master.customProperties["zone"];
-		host = master == null ? null : master.userId;
+		object hostZone = master.customProperties["zone"];
+		host = master.userId;
 		zone = hostZone == null ? -1 : (int)hostZone;
 		gameObject.SetActive(zone != -1);
 	}

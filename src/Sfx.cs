@@ -1,6 +1,5 @@
 public enum Sfx
 {
-	none,
 	loot,
 	bossEnd,
 	combineSuccess,

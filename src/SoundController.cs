@@ -1,19 +1,16 @@
 using UnityEngine;
 
-// Keeps what would be playing; the engine here has no audio.
+// Keeps which music would be playing; the engine here has no audio, so sound effects play nothing.
 public class SoundController : MonoBehaviour
 {
 	public string music;
-	public Sfx lastSfx;
 
 	public void PlaySfx(Sfx sfx)
 	{
-		lastSfx = sfx;
 	}
 
 	public void PlayClick()
 	{
-		PlaySfx(Sfx.none);
 	}
 
 	public void PlaySpinShop()

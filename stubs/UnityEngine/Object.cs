@@ -41,12 +41,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)(Object)Scene.Clone((GameObject)(Object)original); }
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			GameObject g = Scene.Clone((GameObject)original);
-			g.transform.position = position;
-			return g;
-		}
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Scene.Clone((GameObject)original, position); }
 	}
 
 	public class ScriptableObject : Object
@@ -227,7 +222,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static GameObject Clone(GameObject original)
+		internal static GameObject Clone(GameObject original, Vector3? position = null)
 		{
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject copy = CopyTree(original, null, map);
@@ -236,6 +231,7 @@ namespace UnityEngine
 					for (Type t = c.GetType(); t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 						CopyFields(t, c, pair.Value, map);
 			copy.name = original.name + "(Clone)";
+			copy.transform.position = position ?? copy.transform.position;
 			roots.Add(copy);
 			if (!loading)
 				foreach (GameObject g in copy.Tree().ToArray())

@@ -44,8 +44,10 @@ public static class GameScene
 	static void Build()
 	{
 		GameObject drop = Resources.NewPrefab("Drop");
+		drop.AddComponent<PhotonView>();
 		drop.AddComponent<ItemDrop>();
 		GameObject trap = Resources.NewPrefab("GunTrap");
+		trap.AddComponent<PhotonView>();
 		trap.AddComponent<GunTrap>();
 		GameObject playerPrefab = Resources.NewPrefab("Player");
 		playerPrefab.AddComponent<PhotonView>();

@@ -28,6 +28,10 @@ public class PlayerController : MonoBehaviour
 		this.race = race;
 		dead = false;
 		gameOver = false;
+		// A start in a saved zone puts the player at its entry; in town it stays where it was made.
+		Map map = GameController.instance.map;
+		if (map.myCurrentZone != -1)
+			transform.position = map.ZoneEntryPoint(map.myCurrentZone);
 	}
 
 	public void ReloadEquipmentFromSave()

@@ -10,6 +10,7 @@ public class TownController : MonoBehaviour
 	{
 		GameController.instance.map.myCurrentZone = -1;
 		PhotonNetwork.player.SetCustomProperties(new Hashtable { { "zone", -1 } });
+		GameController.instance.DeleteZoneSave();
 		GameController.instance.sound.PlayTownMusic();
 	}
 

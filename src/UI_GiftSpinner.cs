@@ -105,7 +105,7 @@ public class UI_GiftSpinner : MonoBehaviour
         }
 
         // The free spin is offered once lastSpin plus one day has passed.
-        if (lastSpin.AddDays(1) < System.DateTime.UtcNow)
+        if (lastSpin.AddDays(1) < System.DateTime.Now)
         {
             canSpinAgain = true;
             GameController.instance.hud.freeSpinButton.SetActive(true);
@@ -230,8 +230,8 @@ public class UI_GiftSpinner : MonoBehaviour
     {
         spinCount++;
         GameController.instance.hud.freeSpinButton.SetActive(false);
-        // Saves local midnight rather than the current moment. CheckForFreeSpin compares this
-        // against UtcNow plus one day.
+        // Saves local midnight rather than the current moment, so CheckForFreeSpin offers the
+        // next free spin at the player's next midnight.
         lastSpin = System.DateTime.Today;
         ES2.Save(Helpers.ConvertToUnixTimestamp(lastSpin), freeSpinSave);
         spinButton.SetActive(false);

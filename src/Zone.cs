@@ -13,6 +13,11 @@ public class Zone : MonoBehaviour
 		int index = transform.GetSiblingIndex();
 		GameController.instance.map.myCurrentZone = index;
 		PhotonNetwork.player.SetCustomProperties(new Hashtable { { "zone", index } });
+		if (GameController.instance.player != null)
+			GameController.instance.player.transform.position = entryPoint.position;
+		// Only an offline start reads the saved zone back.
+		if (PhotonNetwork.offlineMode)
+			GameController.instance.SaveZone(index);
 		enemiesActive = true;
 	}
 

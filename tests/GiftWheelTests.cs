@@ -5,14 +5,15 @@ public class GiftWheelTests
 {
 	static readonly string[] spin = { "UI_GiftSpinner.Spin", "wait 12" };
 
+	// The time zone is chosen so that the player's date differs from UTC's now: the spin follows the player's midnight.
 	[Fact]
-	public void AFreeSpinIsOfferedOnceADayWhenTheClocksAgree()
+	public void AFreeSpinIsOfferedOnceADayByThePlayersClock()
 	{
-		string folder = Host.Folder();
-		string output = Host.CheckIn(folder, "NetworkManager.Singleplayer", "HudController.freeSpinButton.activeSelf = True", "UI_GiftSpinner.ShowDefaultSpin", "UI_GiftSpinner.Spin",
-			"! Analytics Click Click=FreeSpin", "HudController.freeSpinButton.activeSelf = False", "wait 12", "ES2.Exists ph.es = False");
+		string folder = Host.Folder(), zone = DateTime.UtcNow.Hour >= 10 ? "Pacific/Kiritimati" : "Etc/GMT+12";
+		string output = Host.CheckWith("en_US.UTF-8", zone, folder, "NetworkManager.Singleplayer", "HudController.freeSpinButton.activeSelf = True", "UI_GiftSpinner.ShowDefaultSpin",
+			"UI_GiftSpinner.Spin", "! Analytics Click Click=FreeSpin", "HudController.freeSpinButton.activeSelf = False", "wait 12", "ES2.Exists ph.es = False");
 		Assert.DoesNotContain("TIME HACKER", output);
-		Host.CheckIn(folder, "NetworkManager.Singleplayer", "HudController.freeSpinButton.activeSelf = False");
+		Host.CheckWith("en_US.UTF-8", zone, folder, "NetworkManager.Singleplayer", "HudController.freeSpinButton.activeSelf = False");
 	}
 
 	[Fact]

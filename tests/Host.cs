@@ -9,15 +9,15 @@ static class Host
 
 	public static string Check(params string[] script) { return CheckIn(Folder(), script); }
 
-	public static string CheckIn(string folder, params string[] script) { return CheckWith("en_US.UTF-8", folder, script); }
+	public static string CheckIn(string folder, params string[] script) { return CheckWith("en_US.UTF-8", "UTC", folder, script); }
 
-	public static string CheckWith(string lang, string folder, params string[] script)
+	public static string CheckWith(string lang, string timeZone, string folder, params string[] script)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
 		info.Environment["UNITY_DATA_PATH"] = folder;
 		info.Environment["LANG"] = lang;
 		info.Environment["LC_ALL"] = "";
-		info.Environment["TZ"] = "UTC";
+		info.Environment["TZ"] = timeZone;
 		using Process p = Process.Start(info);
 		Task<string> output = p.StandardOutput.ReadToEndAsync(), errors = p.StandardError.ReadToEndAsync();
 		foreach (string line in script.Where(s => !s.StartsWith("! "))) p.StandardInput.WriteLine(line.Split(" = ")[0]);

@@ -144,6 +144,7 @@ public class InProcessTests
 		EngineLoop.Settle();
 		Assert.True(Game.Playing);
 		Assert.Equal(0, PhotonNetwork.player.customProperties["dead"]);
+		Assert.Equal(Game.uid, Game.town.hostPortal.host);
 	}
 
 	[Fact]

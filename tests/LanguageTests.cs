@@ -6,10 +6,10 @@ public class LanguageTests
 	public void ASpanishMachineStartsInSpanishAndTheChoiceIsKept()
 	{
 		string folder = Host.Folder();
-		Host.CheckWith("es_ES.UTF-8", folder, "! Analytics Success Success=StartLang_es", "TextMeshProUGUI#1.text = Un jugador", "GameController.lang.Translate Yes = Sí",
+		Host.CheckWith("es_ES.UTF-8", "UTC", folder, "! Analytics Success Success=StartLang_es", "TextMeshProUGUI#1.text = Un jugador", "GameController.lang.Translate Yes = Sí",
 			"GameController.lang.Translate Unknown = Unknown", "key Escape", "UI_YesNoPrompt.question = ¿Salir?", "LanguageController.SwitchLanguage", "TextMeshProUGUI#1.text = Um jogador",
 			"UI_IAP.confirmTitle.text = ", "LanguageController.SwitchLanguage", "TextMeshProUGUI#4.text = Friends", "GameController.lang.Translate Yes = Yes");
-		Host.CheckWith("es_ES.UTF-8", folder, "! Analytics Success Success=StartLang_en", "TextMeshProUGUI#1.text = Single Player");
+		Host.CheckWith("es_ES.UTF-8", "UTC", folder, "! Analytics Success Success=StartLang_en", "TextMeshProUGUI#1.text = Single Player");
 	}
 
 	[Theory]
@@ -19,15 +19,15 @@ public class LanguageTests
 	[InlineData("fr_FR.UTF-8", "en", "Single Player")]
 	public void TheFirstLaunchFollowsTheMachinesLanguage(string lang, string code, string label)
 	{
-		Host.CheckWith(lang, Host.Folder(), "! Analytics Success Success=StartLang_" + code, "TextMeshProUGUI#1.text = " + label);
+		Host.CheckWith(lang, "UTC", Host.Folder(), "! Analytics Success Success=StartLang_" + code, "TextMeshProUGUI#1.text = " + label);
 	}
 
 	[Fact]
 	public void PortugueseWrapsBackToEnglish()
 	{
 		string folder = Host.Folder();
-		Host.CheckWith("pt_PT.UTF-8", folder, "LanguageController.SwitchLanguage", "TextMeshProUGUI#1.text = Single Player", "LanguageController.SwitchLanguage", "TextMeshProUGUI#1.text = 單人遊戲");
-		Host.CheckWith("pt_PT.UTF-8", folder, "! Analytics Success Success=StartLang_zh-CHT");
+		Host.CheckWith("pt_PT.UTF-8", "UTC", folder, "LanguageController.SwitchLanguage", "TextMeshProUGUI#1.text = Single Player", "LanguageController.SwitchLanguage", "TextMeshProUGUI#1.text = 單人遊戲");
+		Host.CheckWith("pt_PT.UTF-8", "UTC", folder, "! Analytics Success Success=StartLang_zh-CHT");
 	}
 
 	[Fact]

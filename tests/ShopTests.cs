@@ -11,7 +11,7 @@ public class ShopTests
 			"UI_IAPButton#2.image.gameObject.activeSelf = False", "UI_IAPButton#2.gems2[1].activeSelf = True", "UI_IAPButton#3.image.gameObject.activeSelf = True",
 			"UI_IAPButton#3.gems2[0].activeSelf = True", "UI_IAPButton#3.bg.activeSelf = False", "UI_IAPButton#4.bg.activeSelf = True", "UI_IAPButton#4.gems3[0].activeSelf = False",
 			"UI_IAPButton#5.gems3[1].activeSelf = True", "UI_IAPButton#5.bg.activeSelf = False", "UI_IAPButton#5.product = gg_500000", "UI_IAPButton#6.product",
-			"! Exception: ArgumentException: no live UI_IAPButton#6", "HudController.salePromo.gems = 150, 650", "HudController.salePromo.products = gg_promo, gg_holiday");
+			"! Exception: ArgumentException: no live UI_IAPButton#6", "HudController.salePromo.gems = 150, 650", "HudController.salePromo.prices = , ", "HudController.salePromo.products = gg_promo, gg_holiday");
 	}
 
 	[Fact]

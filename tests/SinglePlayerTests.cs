@@ -14,9 +14,10 @@ public class SinglePlayerTests
 	public void ASavedZoneIsEnteredAndAFlaggedPlayerIsLoggedApart()
 	{
 		string folder = Host.Folder();
-		Host.CheckIn(folder, "GameController.SaveZone 2", "GameController.CheckSavedZone = 2", "GameController.Hack", "! Analytics WTF_New2 Type=ScoreHacker", "NetworkManager.Singleplayer",
-			"! Analytics Game Game=hacker_offline", "Map.myCurrentZone = 2");
-		Host.CheckIn(folder, "GameController.DeleteZoneSave", "GameController.CheckSavedZone = -1", "NetworkManager.Singleplayer", "Map.myCurrentZone = -1");
+		Host.CheckIn(folder, "GameController.Hack", "! Analytics WTF_New2 Type=ScoreHacker", "NetworkManager.Singleplayer", "! Analytics Game Game=hacker_offline", "Zone#2.Init",
+			"GameController.player.transform.position = (20.0, 0.0, 0.0)");
+		Host.CheckIn(folder, "NetworkManager.Singleplayer", "Map.myCurrentZone = 1", "GameController.player.transform.position = (20.0, 0.0, 0.0)", "GameController.BackToTown");
+		Host.CheckIn(folder, "NetworkManager.Singleplayer", "Map.myCurrentZone = -1", "GameController.player.transform.position = (2.0, 1.0, 0.0)");
 	}
 
 	[Fact]

@@ -174,6 +174,7 @@ public static class PhotonNetwork
 	public static Room room { get; private set; }
 	public static bool insideLobby { get; private set; }
 	public static List<FriendInfo> Friends { get; private set; }
+	static readonly List<GameObject> roomObjects = new List<GameObject>();
 
 	public static bool connected { get { return offline || online; } }
 	public static bool isMasterClient { get { return offline || room != null && player.isMasterClient; } }
@@ -210,6 +211,7 @@ public static class PhotonNetwork
 	{
 		if (offline) return false;
 		online = true;
+		player.userId = AuthValues?.UserId;
 		Callback("OnConnectedToMaster");
 		return true;
 	}
@@ -221,8 +223,12 @@ public static class PhotonNetwork
 		bool inRoom = room != null;
 		online = insideLobby = false;
 		room = null;
+		GameObject[] left = roomObjects.ToArray();
+		roomObjects.Clear();
 		EngineLoop.nextFrame.Add(() =>
 		{
+			// Leaving cleans up what this client instantiated in the room, as PUN's auto clean-up does.
+			foreach (GameObject g in left) UnityEngine.Object.Destroy(g);
 			if (inRoom) EngineLoop.Broadcast("OnLeftRoom");
 			EngineLoop.Broadcast("OnDisconnectedFromPhoton");
 		});
@@ -278,6 +284,7 @@ public static class PhotonNetwork
 	{
 		GameObject g = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefabName), position, rotation);
 		foreach (PhotonView view in g.GetComponentsInChildren<PhotonView>(true)) view.owner = player;
+		if (room != null) roomObjects.Add(g);
 		return g;
 	}
 }

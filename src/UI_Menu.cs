@@ -1,12 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UI_Menu : MonoBehaviour
+public class UI_Menu : PlayerRoster
 {
 	public string uid;
 	public bool connected;
 	public GameObject friendsListButton;
-	public List<PhotonPlayer> players = new List<PhotonPlayer>();
 	public List<FriendInfo> friends = new List<FriendInfo>();
 
 	public void SetUID(string uid)
@@ -25,12 +24,6 @@ public class UI_Menu : MonoBehaviour
 		this.connected = connected;
 		if (!connected)
 			players.Clear();
-	}
-
-	public void PlayerJoin(PhotonPlayer player)
-	{
-		if (!players.Contains(player))
-			players.Add(player);
 	}
 
 	public void Disconnected(string userId)

@@ -211,7 +211,7 @@ public static class PhotonNetwork
 	{
 		if (offline) return false;
 		online = true;
-		player.userId = AuthValues?.UserId;
+		player.userId = AuthValues.UserId;
 		Callback("OnConnectedToMaster");
 		return true;
 	}

@@ -109,7 +109,7 @@ public class DropManager : Photon.MonoBehaviour {
 	[PunRPC]
 	private void RPCPlaceItem(Vector3 pos, int itemId, int zone, bool left){
 		
-		zoneData[0] = GameController.instance.map.myCurrentZone;
+		zoneData[0] = zone;
 		zoneData[1] = left;
 		
 		ItemAsset item = GameController.instance.itemList.Item(itemId);

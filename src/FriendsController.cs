@@ -80,9 +80,7 @@ public class FriendsController : MonoBehaviour {
 	public void RemoveFriend(string friend){
 		friendss.Remove(friend);
 		Save();
-		if(HasFriends()){
-			PhotonNetwork.FindFriends(this.Friends());
-		}
+		Refresh();
 	}
 	
 	private void Save(){

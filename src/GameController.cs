@@ -225,7 +225,7 @@ public class GameController : MonoBehaviour {
 			goods.ManWTF();
 		}
 		
-		if(HowOldAreYou() < 5 && int.Parse(hud.uiGems.inGameGemCount.text) > 5000 || goods.Gems > 4000){
+		if(HowOldAreYou() < 5 && (int.Parse(hud.uiGems.inGameGemCount.text) > 5000 || goods.Gems > 4000)){
 			ufo = true;
 		}
 		if(!fingHacker && HowOldAreYou() > 2 && !goods.Purchased()){

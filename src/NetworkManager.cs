@@ -33,6 +33,7 @@ public class NetworkManager : Photon.PunBehaviour
 	private bool nicknameAdded;
 	private string[] lobbyProperties;
 	private bool needSync;
+	private IEnumerator wipeClear;
 
 	public List<PlayerController> players = new List<PlayerController>();
 	WaitForSeconds wait = new WaitForSeconds(1.0f);
@@ -284,7 +285,6 @@ public class NetworkManager : Photon.PunBehaviour
 		}else
 		{
 			GameController.instance.hud.menu.PlayerJoin(PhotonNetwork.player);
-			GameController.instance.trade.PlayerJoin(PhotonNetwork.player);
 		}
 
 		// otherPlayers never contains the local player, so these lists hold only remote players.
@@ -497,8 +497,9 @@ public class NetworkManager : Photon.PunBehaviour
 			// If the game is paused during a previous wipe, it will still wipe the next time the game opens->restart coroutine here.
 			if(!PhotonNetwork.offlineMode && PhotonNetwork.isMasterClient)
 			{
-				StopCoroutine(_WipeClear());
-				StartCoroutine (_WipeClear());
+				if(wipeClear != null) StopCoroutine(wipeClear);
+				wipeClear = _WipeClear();
+				StartCoroutine (wipeClear);
 			}
 		}
 	}

@@ -193,6 +193,23 @@ public class InProcessTests
 	}
 
 	[Fact]
+	public void OnlyANewAccountWithManyGemsIsMarkedAtStart()
+	{
+		Game.goods.AddGem(4500);
+		Game.goods.HasPurchased();
+		foreach (int days in new[] { 10, 1 })
+		{
+			ES2.Save((int)Helpers.GetTimeStamp() - days * 86400, Definitions.m_CharacterSavePath + "&tag=firstgame");
+			ES2.Delete(Definitions.m_CharacterSavePath + "&tag=ufo");
+			GameScene.Load();
+			// Off a device the signature check in Awake always marks the game; Start's gem check is what is looked at.
+			GameController.ufo = false;
+			EngineLoop.Settle();
+			Assert.Equal(days < 5, GameController.UFO);
+		}
+	}
+
+	[Fact]
 	public void TheMapCountsASpawnedObjectOnceAndResetClearsEvenGoneOnes()
 	{
 		Map map = Game.map;

@@ -32,7 +32,7 @@ public class MultiplayerTests
 	{
 		Host.Check("NetworkManager.Multiplayer", "NetworkManager.CreatePrivateRoom", "PhotonNetwork.room.maxPlayers = 4", "PhotonNetwork.room.visible = False", "PhotonNetwork.isMasterClient = True",
 			"PhotonNetwork.player.customProperties = [shield, 0], [helm, 0], [body, 0], [weap, 0], [race, 0], [dead, 0], [zone, -1]", "HudController.menu.players = #01 'Hero'",
-			"TradeController.players = #01 'Hero'", "HudController.menu.friendsListButton.activeSelf = False", "NetworkManager.StartingGame", "! Analytics Game Game=online",
+			"TradeController.players = ", "HudController.menu.friendsListButton.activeSelf = False", "NetworkManager.StartingGame", "! Analytics Game Game=online",
 			"PhotonNetwork.room.customProperties = [started, True]", "GameController.Playing = True", "Zone#2.Init", "GameController.CheckSavedZone = -1", "NetworkManager.Disconnect", "NetworkManager.Multiplayer", "NetworkManager.FindGame",
 			"PhotonNetwork.room.visible = True", "PhotonNetwork.room.maxPlayers = 4", "NetworkManager.Disconnect", "NetworkManager.Multiplayer", "NetworkManager.JoinFriendGame nowhere",
 			"PhotonNetwork.room = null", "HudController.message.text = null");

@@ -18,19 +18,15 @@ public class MyAnalytics : MonoBehaviour
 		// separate from everyone else's. The parameter key stays the same.
 		if(GameController.fingHacker)
 		{
-			string t = "HACK_" + type;
-
 			// The type string is used both for the event name and for its single parameter key.
-			Analytics.CustomEvent (t, new Dictionary<string, object>
+			Analytics.CustomEvent ("HACK_" + type, new Dictionary<string, object>
 				{
 					{ type, click }
 				});
 		}
 		else
 		{
-			string t = type;
-
-			Analytics.CustomEvent (t, new Dictionary<string, object>
+			Analytics.CustomEvent (type, new Dictionary<string, object>
 				{
 					{ type, click }
 				});
@@ -190,18 +186,14 @@ public class MyAnalytics : MonoBehaviour
 
 		if(GameController.fingHacker)
 		{
-			string t = "HACK_" + failType;
-
-			Analytics.CustomEvent (t, new Dictionary<string, object>
+			Analytics.CustomEvent ("HACK_" + failType, new Dictionary<string, object>
 				{
 					{ failType, fail }
 				});
 		}
 		else
 		{
-			string t = failType;
-			
-			Analytics.CustomEvent (t, new Dictionary<string, object>
+			Analytics.CustomEvent (failType, new Dictionary<string, object>
 				{
 					{ failType, fail }
 				});
@@ -239,18 +231,14 @@ public class MyAnalytics : MonoBehaviour
 
 		if(GameController.fingHacker)
 		{
-			string t = "HACK_Success";
-
-			Analytics.CustomEvent (t, new Dictionary<string, object>
+			Analytics.CustomEvent ("HACK_Success", new Dictionary<string, object>
 				{
 					{ "Success", success }
 				});
 		}
 		else
 		{
-			string t = "Success";
-			
-			Analytics.CustomEvent (t, new Dictionary<string, object>
+			Analytics.CustomEvent ("Success", new Dictionary<string, object>
 				{
 					{ "Success", success }
 				});
@@ -275,11 +263,9 @@ public class MyAnalytics : MonoBehaviour
 
 		if(GameController.fingHacker)
 		{
-			string t = "HACK_Purchase";
-
 			// The price is passed as a string exactly as received, and it is not converted to a
 			// number.
-			Analytics.CustomEvent (t, new Dictionary<string, object>
+			Analytics.CustomEvent ("HACK_Purchase", new Dictionary<string, object>
 				{
 					{ "Currency", currency },
 					{ "Price", price },
@@ -289,9 +275,7 @@ public class MyAnalytics : MonoBehaviour
 		}
 		else
 		{
-			string t = "Purchase";
-
-			Analytics.CustomEvent (t, new Dictionary<string, object>
+			Analytics.CustomEvent ("Purchase", new Dictionary<string, object>
 				{
 					{ "Currency", currency },
 					{ "Price", price },

@@ -400,19 +400,18 @@ public class NetworkManager : Photon.PunBehaviour
 		if(PhotonNetwork.player.isMasterClient)
 		{
 			// The zone is reset only when no remaining player reports the leaving player's zone.
-			// Despite its name, the flag is true when the zone is empty.
 			int zone = (int)otherPlayer.customProperties["zone"];
-			bool anyOtherClientsInZone = true;
+			bool zoneEmpty = true;
 			for(int i = 0; i < PhotonNetwork.playerList.Length; i++)
 			{
 				if((int)PhotonNetwork.playerList[i].customProperties["zone"] == zone)
 				{
-					anyOtherClientsInZone = false;
+					zoneEmpty = false;
 					break;
 				}
 			}
 
-			if(anyOtherClientsInZone)
+			if(zoneEmpty)
 				GameController.instance.server.ResetZone(zone);
 		}
 
